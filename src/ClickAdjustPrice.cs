@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// Holding the button repeats the price change once every timerLimit seconds.
 /// </summary>
-public class ClickAdjustPrice : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+public class ClickAdjustPrice : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler
 {
     public bool buttonPressed;
     public SaleUIDisplay saleUI;
@@ -23,8 +23,7 @@ public class ClickAdjustPrice : MonoBehaviour, IPointerDownHandler, IPointerUpHa
     }
 
     /// <summary>
-    /// This is not wired to pointer exit, because IPointerExitHandler is not implemented; dragging
-    /// off the button keeps repeating until release.
+    /// Dragging off the button stops the repeat.
     /// </summary>
     public void OnPointerExit(PointerEventData eventData)
     {

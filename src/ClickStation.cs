@@ -31,13 +31,13 @@ public class ClickStation : MonoBehaviour
             }
 
             RaycastHit2D hit = Physics2D.GetRayIntersection(gameCamera.ScreenPointToRay(Input.mousePosition), Mathf.Infinity);
-            // clickTarget opens the equipment window and workstation opens the crafting window.
-            // Both branches snap to camPos; camPosEquip is never used here.
+            // clickTarget opens the equipment window at camPosEquip and workstation opens the
+            // crafting window at camPos.
             if (hit.collider != null && hit.collider.transform == clickTarget)
             {
                 if (cd.snapOnClick)
                 {
-                    gameCamera.transform.localPosition = camPos;
+                    gameCamera.transform.localPosition = camPosEquip;
                 }
                 wc.OpenWindow(equipmentId, false, false);
                 cd.Follows();

@@ -132,9 +132,8 @@ public class CraftingController : MonoBehaviour
 
     public void CraftButtonClicked(int id, int slot)
     {
-        // Ingredients and gold are removed before the timer check, so clicking while the slot is
-        // already busy still consumes them.
-        if (TakeIngredients(itemMan.Get(id), slot) && craftingTimers[slot] <= 0)
+        // The timer is checked first, so clicking while the slot is busy consumes nothing.
+        if (craftingTimers[slot] <= 0 && TakeIngredients(itemMan.Get(id), slot))
         {
             craftingTimers[slot] = GetCraftingTime(id, slot);
             currentlyCraftingIds[slot] = id;
