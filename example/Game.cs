@@ -27,6 +27,7 @@ namespace Example
             this.output = output;
             Engine.Reset();
             Application.persistentDataPath = saveDir;
+            Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
             scene = Scene.Build(Path.Combine(AppContext.BaseDirectory, "Data"));
             Engine.Begin();
             Frame();
@@ -292,6 +293,7 @@ namespace Example
             Image image = go.GetComponent<Image>();
             if (image && image.sprite) w.Write(" sprite=" + image.sprite.name);
             if (image && image.fillAmount < 1) w.Write(" fill=" + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+            if (!go.GetComponent<RectTransform>()) w.Write(" at " + t.position);
             SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
             if (sr && sr.sprite) w.Write(" sprite=" + sr.sprite.name);
             w.WriteLine();

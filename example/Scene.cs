@@ -165,7 +165,7 @@ namespace Example
             prefabs.gameObject.SetActive(false);
 
             // World.
-            GameObject camGO = Obj("Main Camera", null);
+            GameObject camGO = Obj("MainCamera", null);
             camGO.transform.position = new Vector3(0, 0, -10);
             cam = camGO.AddComponent<Camera>();
             Camera.main = cam;
@@ -257,6 +257,7 @@ namespace Example
             Btn("Options", landing.transform, () => wc.OpenWindow(7, false, false));
             Btn("LangEnglish", windows[7].transform, () => lt.SetLanguage(0));
             Btn("LangDeutsch", windows[7].transform, () => lt.SetLanguage(1));
+            Btn("OptionsQuit", windows[7].transform, save.QuitGame, "quit");
 
             // Item tile prefab.
             GameObject tile = Ui("ItemTile", prefabs);
@@ -747,8 +748,8 @@ namespace Example
             Transform dust = Ui("Dust", slider.transform).transform;
             ParticleSystem[] dusts = Fill(3, i => Ui("Dust" + i, dust).AddComponent<ParticleSystem>());
             cave.dustParticles0 = cave.dustParticles1 = cave.dustParticles2 = cave.dustParticles3 = cave.dustParticles4 = dusts;
-            cave.miniCaveChance = 0.1f;
-            cave.minMaxMinorCaveSize = new Vector2Int(2, 3);
+            cave.miniCaveChance = 0.35f;
+            cave.minMaxMinorCaveSize = new Vector2Int(2, 4);
             cave.backgroundCavePrefabs = new[] { Sprite("BgEarth", prefabs, 0, 0).gameObject, Sprite("BgWater", prefabs, 0, 0).gameObject };
             cave.backgroundList = new GameObject[0];
             cave.bgXDelta = 10;
