@@ -145,7 +145,6 @@ namespace Example
             cave = Obj("CaveCover", managers).AddComponent<CaveCover>();
             cuc = Obj("CaveUnitController", managers).AddComponent<CaveUnitController>();
             lm = Obj("LootManager", managers).AddComponent<LootManager>();
-            NPCSpawner spawner = null;
 
             am.sounds = Fill(7, i => Obj(new[] { "equipment", "didntSellItem", "soldItem", "tip", "levelUp", "dragonroar", "window" }[i], am.transform).AddComponent<AudioSource>());
             lt.languages = new[] { "English", "Deutsch" };
@@ -396,6 +395,7 @@ namespace Example
             saleUI.posOffset = new Vector3(0, 120, 0);
             saleUI.itemImage = Img("SaleItemImage", salePanel.transform);
             saleUI.priceInput = Ui("PriceInput", salePanel.transform).AddComponent<TMP_InputField>();
+            saleUI.priceInput.onValueChanged.AddListener(t => sales.CostEdited());
             saleUI.priceInput.onEndEdit.AddListener(t => saleUI.ChangePrice());
             Btn("SaleToggle", salePanel.transform, saleUI.ChangeSaleStatus);
             saleUI.saleOnGO = Loc("SaleOn", salePanel.transform, "for_sale").gameObject;
@@ -469,7 +469,7 @@ namespace Example
             walk.ed.emote = emote.AddComponent<SpriteRenderer>();
             walk.ed.emoteImages = emotes;
             walk.ed.timeBeforeDisable = 2;
-            spawner = Obj("NPCSpawner", shop, 8, -3.5f).AddComponent<NPCSpawner>();
+            NPCSpawner spawner = Obj("NPCSpawner", shop, 8, -3.5f).AddComponent<NPCSpawner>();
             spawner.sc = sales;
             spawner.gs = gs;
             spawner.npcPrefabs = new[] { customer };

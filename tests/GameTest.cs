@@ -59,6 +59,10 @@ namespace Tests
         protected int Children(string path) => game.Find(path).transform.childCount;
         protected ItemDisplay Tile(string path) => C<ItemDisplay>(path);
 
+        /// <summary>Path of the first tile holding item id under a panel.</summary>
+        protected string TileOf(string panel, int id) =>
+            panel + "/" + Enumerable.Range(0, Children(panel)).First(i => Tile(panel + "/" + i).iItem.id == id);
+
         /// <summary>The inspector's tempAdd hook: one item of that id into inventory inv (0 miner, 1 storage).</summary>
         protected void Add(int id, int inv = 1, int times = 1)
         {
