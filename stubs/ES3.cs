@@ -52,15 +52,7 @@ public static class ES3
         return ES3Internal.ES3File.FromToken<T>(tok);
     }
 
-    public static T Load<T>(string key, T defaultValue) => KeyExists(key) ? Load<T>(key) : defaultValue;
-
     public static bool KeyExists(string key) => ES3Internal.ES3File.Read().ContainsKey(key);
-
-    public static void DeleteKey(string key)
-    {
-        var data = ES3Internal.ES3File.Read();
-        if (data.Remove(key)) ES3Internal.ES3File.Write(data);
-    }
 }
 
 public class ES3AutoSaveMgr : MonoBehaviour { }

@@ -23,8 +23,6 @@ namespace Localization
             set { language = value; ApplyAll(); }
         }
 
-        public IEnumerable<string> Languages => table.Keys;
-
         public void LoadTranslations(string jsonPath)
         {
             var data = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, string>>>(File.ReadAllText(jsonPath));
@@ -56,7 +54,6 @@ namespace Localization
     {
         [SerializeField] string key;
         object[] args;
-        public float lastDelay;
 
         public UILocalization() { LocalizationService.Instance.Register(this); }
 
@@ -65,8 +62,8 @@ namespace Localization
         public string Key { get => key; set { key = value; Apply(); } }
 
         public void SetKey(string key) { this.key = key; args = null; Apply(); }
-        public void CustomSetText(float delay, string key, int n) { lastDelay = delay; this.key = key; args = new object[] { n }; Apply(); }
-        public void CustomSetText(float delay, string key, int n, int m) { lastDelay = delay; this.key = key; args = new object[] { n, m }; Apply(); }
+        public void CustomSetText(float delay, string key, int n) { this.key = key; args = new object[] { n }; Apply(); }
+        public void CustomSetText(float delay, string key, int n, int m) { this.key = key; args = new object[] { n, m }; Apply(); }
 
         internal void Apply()
         {

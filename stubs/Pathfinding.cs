@@ -9,7 +9,6 @@ namespace Pathfinding
         public float maxSpeed = 2f;
         public float endReachedDistance = 0.2f;
         public bool canMove = true;
-        public Vector3 velocity { get; private set; }
 
         bool HasDestination => !float.IsInfinity(destination.x) && !float.IsInfinity(destination.y);
         Vector2 ToDest => (Vector2)destination - (Vector2)transform.position;
@@ -19,12 +18,10 @@ namespace Pathfinding
 
         void Update()
         {
-            velocity = Vector3.zero;
             if (!canMove || !HasDestination || Time.deltaTime <= 0) return;
             var p = transform.position;
             var next = Vector2.MoveTowards(p, destination, maxSpeed * Time.deltaTime);
             transform.position = new Vector3(next.x, next.y, p.z);
-            velocity = (transform.position - p) / Time.deltaTime;
         }
     }
 }

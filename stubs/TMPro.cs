@@ -9,12 +9,9 @@ namespace TMPro
         string txt = "";
         public virtual string text { get => txt; set => txt = value ?? ""; }
         public Color color = Color.white;
-        public float fontSize = 36f;
-        public void SetText(string value) => text = value;
     }
 
     public class TextMeshProUGUI : TMP_Text { }
-    public class TextMeshPro : TMP_Text { }
 
     public class TMP_InputField : MonoBehaviour
     {
@@ -25,7 +22,6 @@ namespace TMPro
         [System.NonSerialized] bool focused;
         public string text { get => txt; set => txt = value ?? ""; }
         public bool isFocused => focused;
-        public bool interactable = true;
         public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public void ActivateInputField() { focused = true; }

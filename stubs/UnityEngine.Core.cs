@@ -8,15 +8,13 @@ namespace UnityEngine
 {
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     public class Object
@@ -37,18 +35,11 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object other) => ReferenceEquals(this, other);
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        public override string ToString() => name + " (" + GetType().Name + ")";
 
         public static void Destroy(Object obj)
         {
             if (obj is null || obj.destroyed) return;
             Engine.pendingDestroy.Add(obj);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            var p = original is GameObject g0 ? g0.transform : (original as Component)?.transform;
-            return Instantiate(original, p != null ? p.position : Vector3.zero, p != null ? p.rotation : Quaternion.identity);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
@@ -174,10 +165,8 @@ namespace UnityEngine
         }
 
         public Transform transform => tr;
-        public GameObject gameObject => this;
         public bool activeSelf => activeSelfField;
         public bool activeInHierarchy => activeSelfField && (tr.parentField == null || tr.parentField.gameObject.activeInHierarchy);
-        public string tag { get; set; } = "Untagged";
 
         public void SetActive(bool value)
         {
@@ -191,11 +180,6 @@ namespace UnityEngine
         {
             foreach (var c in components) if (c is T t && !c.destroyed) return t;
             return default;
-        }
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
         }
         public T[] GetComponents<T>()
         {
@@ -247,13 +231,9 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
         public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
-        public string tag { get => go?.tag; set { if (go != null) go.tag = value; } }
         public T GetComponent<T>() => go != null ? go.GetComponent<T>() : default;
-        public Component GetComponent(Type t) => go?.GetComponent(t);
         public T[] GetComponents<T>() => go != null ? go.GetComponents<T>() : new T[0];
         public T GetComponentInChildren<T>() => go != null ? go.GetComponentInChildren<T>() : default;
-        public T GetComponentInChildren<T>(bool includeInactive) => go != null ? go.GetComponentInChildren<T>(includeInactive) : default;
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go != null ? go.GetComponentsInChildren<T>(includeInactive) : new T[0];
     }
 
     public class Behaviour : Component
@@ -283,8 +263,7 @@ namespace UnityEngine
         internal Coroutine() { }
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -310,20 +289,11 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine co)
-        {
-            if (co == null) return;
-            co.done = true;
-            coroutines.Remove(co);
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var c in coroutines) c.done = true;
             coroutines.Clear();
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public enum Space { World, Self }
@@ -339,7 +309,6 @@ namespace UnityEngine
         internal Transform() { }
 
         public Transform parent { get => parentField; set => SetParent(value, true); }
-        public Transform root => parentField == null ? this : parentField.root;
         public int childCount => children.Count;
 
         public Vector3 position
@@ -358,7 +327,6 @@ namespace UnityEngine
             set => localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
         static float SafeDiv(float a, float b) => b == 0 ? 0 : a / b;
         static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(SafeDiv(a.x, b.x), SafeDiv(a.y, b.y), SafeDiv(a.z, b.z));
@@ -400,27 +368,12 @@ namespace UnityEngine
             l.Remove(this);
             l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
         }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public Transform Find(string n)
-        {
-            foreach (var c in children) if (c.name == n) return c;
-            return null;
-        }
-        public bool IsChildOf(Transform p)
-        {
-            for (var a = this; a != null; a = a.parentField) if (a == p) return true;
-            return false;
-        }
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
         public void Translate(Vector3 translation, Space relativeTo)
         {
             position += relativeTo == Space.World ? translation : rotation * translation;
         }
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
         public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
@@ -428,12 +381,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         [NonSerialized] public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchoredPosition
-        {
-            get => new Vector2(localPosition.x, localPosition.y);
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-        }
-        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
     }
 
     public static class Engine
@@ -448,7 +395,6 @@ namespace UnityEngine
         {
             get { foreach (var g in roots.ToArray()) if (!g.destroyed) yield return g; }
         }
-        public static bool IsWired => wired;
 
         static readonly string[] names = { "Start", "Update", "LateUpdate", "OnEnable", "OnApplicationQuit" };
         static readonly Dictionary<Type, MethodInfo[]> cache = new Dictionary<Type, MethodInfo[]>();
@@ -521,7 +467,6 @@ namespace UnityEngine
 
         public static void Frame(float dt)
         {
-            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.frameCount++;

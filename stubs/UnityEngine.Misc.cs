@@ -8,11 +8,10 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
-        internal static void ResetClock() { deltaTime = unscaledDeltaTime = time = 0; timeScale = 1; frameCount = 0; }
+        internal static void ResetClock() { deltaTime = time = 0; timeScale = 1; frameCount = 0; }
     }
 
     public enum KeyCode
@@ -33,17 +32,14 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
-        static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3];
+        static readonly bool[] held = new bool[3], down = new bool[3];
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         public static Vector3 mousePosition { get; set; }
 
         public static bool GetKeyDown(KeyCode k) => pressed.Contains(k);
-        public static bool GetKey(KeyCode k) => pressed.Contains(k);
         public static bool GetMouseButtonDown(int b) => b >= 0 && b < 3 && down[b];
         public static bool GetMouseButton(int b) => b >= 0 && b < 3 && held[b];
-        public static bool GetMouseButtonUp(int b) => b >= 0 && b < 3 && up[b];
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
-        public static bool anyKeyDown => pressed.Count > 0 || down[0] || down[1] || down[2];
 
         // Host feed.
         public static void PressKey(KeyCode k) => pressed.Add(k);
@@ -51,13 +47,13 @@ namespace UnityEngine
         {
             if (held[button] == isHeld) return;
             held[button] = isHeld;
-            if (isHeld) down[button] = true; else up[button] = true;
+            if (isHeld) down[button] = true;
         }
         public static void SetAxis(string name, float value) => axes[name] = value;
         public static void EndFrame()
         {
             pressed.Clear(); axes.Clear();
-            for (int i = 0; i < 3; i++) down[i] = up[i] = false;
+            for (int i = 0; i < 3; i++) down[i] = false;
         }
         internal static void ResetAll()
         {
@@ -70,7 +66,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.Error.WriteLine(message);
-        public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
         public static void LogError(object message)
         {
             Console.Error.WriteLine("Error: " + message);
@@ -88,7 +83,6 @@ namespace UnityEngine
         public static void Quit() => Engine.quitRequested = true;
         public static string persistentDataPath { get; set; } =
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "shop-game");
-        public static bool isPlaying => true;
     }
 
     public static class Screen
@@ -99,7 +93,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public static Camera main { get; set; }
 
@@ -109,11 +102,6 @@ namespace UnityEngine
             var c = transform.position; var k = PixelSize;
             var o = new Vector3(c.x + (screen.x - Screen.width / 2f) * k, c.y + (screen.y - Screen.height / 2f) * k, c.z);
             return new Ray(o, Vector3.forward);
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 screen)
-        {
-            var r = ScreenPointToRay(screen).origin;
-            return new Vector3(r.x, r.y, r.z + screen.z);
         }
         public Vector3 WorldToScreenPoint(Vector3 world)
         {
@@ -134,7 +122,6 @@ namespace UnityEngine
             float ex = Math.Abs(size.x * s.x) / 2, ey = Math.Abs(size.y * s.y) / 2;
             return p.x >= c.x - ex && p.x <= c.x + ex && p.y >= c.y - ey && p.y <= c.y + ey;
         }
-        public bool OverlapPoint(Vector2 p) => Hit(p);
     }
 
     public class BoxCollider2D : Collider2D
@@ -146,14 +133,10 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
-        public Transform transform => collider != null ? collider.transform : null;
-        public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
     public static class Physics2D
     {
-        public static RaycastHit2D GetRayIntersection(Ray ray) => GetRayIntersection(ray, Mathf.Infinity);
         public static RaycastHit2D GetRayIntersection(Ray ray, float distance)
         {
             Collider2D best = null; float bestZ = float.PositiveInfinity;
@@ -164,14 +147,13 @@ namespace UnityEngine
                     float z = c.transform.position.z;
                     if (best == null || z <= bestZ) { best = c; bestZ = z; }
                 }
-            return new RaycastHit2D { collider = best, point = best != null ? (Vector2)ray.origin : Vector2.zero };
+            return new RaycastHit2D { collider = best };
         }
     }
 
     public class Sprite : Object
     {
         public Sprite(string name) { this.name = name; }
-        protected Sprite() { }
     }
 
     public class SpriteRenderer : Behaviour
@@ -179,14 +161,12 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
         public bool flipX, flipY;
-        public int sortingOrder;
     }
 
     public class Animator : Behaviour
     {
         public float speed = 1f;
-        public string currentState;
-        public void Play(string stateName) { currentState = stateName; }
+        public void Play(string stateName) { }
     }
 
     public struct Keyframe
@@ -199,13 +179,11 @@ namespace UnityEngine
     public class AnimationCurve
     {
         public Keyframe[] keys;
-        bool smooth;
         public AnimationCurve(params Keyframe[] keys)
         {
             this.keys = (Keyframe[])(keys ?? new Keyframe[0]).Clone();
             Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time));
         }
-        public int length => keys.Length;
         public float Evaluate(float t)
         {
             if (keys.Length == 0) return 0;
@@ -217,29 +195,20 @@ namespace UnityEngine
                 var a = keys[i]; var b = keys[i + 1];
                 if (t > b.time) continue;
                 float u = b.time > a.time ? (t - a.time) / (b.time - a.time) : 1f;
-                if (smooth) u = u * u * (3f - 2f * u);
                 return a.value + (b.value - a.value) * u;
             }
             return last.value;
         }
         public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) =>
-            new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1)) { smooth = true };
     }
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
     }
 
     public class AudioSource : Behaviour
     {
-        public bool isPlaying { get; private set; }
-        public int playCount { get; private set; }
-        public float volume = 1f;
-        public void Play() { isPlaying = true; playCount++; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
     }
 }

@@ -11,9 +11,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction a) { if (a != null) listeners.Add(a); }
-        public void RemoveListener(UnityAction a) => listeners.Remove(a);
-        public void RemoveAllListeners() => listeners.Clear();
-        public int listenerCount => listeners.Count;
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
     }
 
@@ -21,25 +18,21 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> a) { if (a != null) listeners.Add(a); }
-        public void RemoveListener(UnityAction<T0> a) => listeners.Remove(a);
-        public void RemoveAllListeners() => listeners.Clear();
-        public int listenerCount => listeners.Count;
         public void Invoke(T0 arg) { foreach (var l in listeners.ToArray()) l(arg); }
     }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IDropHandler { void OnDrop(PointerEventData eventData); }
 
     public class EventSystem : MonoBehaviour
     {
@@ -48,21 +41,11 @@ namespace UnityEngine.EventSystems
         public bool IsPointerOverGameObject() => pointerOverUI;
     }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        public readonly EventSystem eventSystem;
-        public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) { }
         public GameObject pointerDrag;
-        public GameObject pointerEnter;
         public Vector2 position;
-        public InputButton button;
-        public int clickCount = 1;
     }
 }
 
@@ -74,8 +57,6 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public class Image : Graphic
@@ -86,15 +67,12 @@ namespace UnityEngine.UI
 
     public class LayoutElement : MonoBehaviour
     {
-        public float preferredWidth = -1, preferredHeight = -1, flexibleWidth = -1, flexibleHeight = -1, minWidth = -1, minHeight = -1;
-        public bool ignoreLayout;
+        public float preferredWidth = -1, preferredHeight = -1, flexibleWidth = -1, flexibleHeight = -1;
     }
 
     public class CanvasGroup : Behaviour
     {
-        public float alpha = 1f;
         public bool blocksRaycasts = true;
-        public bool interactable = true;
     }
 
     public class Button : MonoBehaviour, IPointerClickHandler
@@ -116,7 +94,6 @@ namespace UnityEngine.Tilemaps
     public class Tile : TileBase
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class Tilemap : Behaviour
@@ -127,10 +104,5 @@ namespace UnityEngine.Tilemaps
             if (tile == null) tiles.Remove(pos); else tiles[pos] = tile;
         }
         public TileBase GetTile(Vector3Int pos) => tiles.TryGetValue(pos, out var t) && t != null ? t : null;
-        public T GetTile<T>(Vector3Int pos) where T : TileBase => GetTile(pos) as T;
-        public bool HasTile(Vector3Int pos) => GetTile(pos) != null;
-        public int tileCount => tiles.Count;
-        public int GetUsedTilesCount() => tiles.Count;
-        public void ClearAllTiles() => tiles.Clear();
     }
 }

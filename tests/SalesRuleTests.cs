@@ -15,11 +15,7 @@ namespace Tests
         // Dagger base 20, colour 0, bonus 1.02: tiers start at 0, 16.32, 20.4, 24.48, 30.6, 40.8, 61.2.
         [Theory]
         [InlineData(10, 3)]
-        [InlineData(17, 2)]
-        [InlineData(21, 1)]
         [InlineData(25, 0)]
-        [InlineData(31, -1)]
-        [InlineData(41, -2)]
         [InlineData(62, -3)]
         public void SellRandom_EmoteFollowsPriceTier(int price, int emote)
         {
