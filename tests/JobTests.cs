@@ -280,7 +280,10 @@ namespace Tests
             Add(14);
             Tile("Storage/0").iItem.color = 1;
             Tile("Storage/1").iItem.color = 0;
-            Run("click Unlock1", "click OpenEquip0", "drag Storage/0 Weapon0", "click OpenEquip1", "drag Storage/0 Armor1", "wait 0.6");
+            Run("click Unlock1", "click OpenEquip0", "drag Storage/0 Weapon0", "clickat Smith1");
+            Assert.True(On("EquipWindow1"));
+            Assert.Equal(new Vector3(4, 2, -10), S.cam.transform.position);
+            Run("drag Storage/0 Armor1", "wait 0.6");
             Assert.Equal(4, S.cs.strength[0]);
             Assert.Equal("4", Text("Str0"));
             Assert.Equal("2", Text("Dex0"));
