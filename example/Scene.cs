@@ -105,6 +105,26 @@ namespace Example
             return sr;
         }
 
+        /// <summary>A close button on the object it hides; it deselects invNum when sc is given.</summary>
+        static void Close(string name, GameObject target, int invNum, SelectionController sc)
+        {
+            CloseButton close = Ui(name, target.transform).AddComponent<CloseButton>();
+            close.closethese = new[] { target };
+            close.invNum = invNum;
+            close.sc = sc;
+            close.gameObject.AddComponent<Button>().onClick.AddListener(close.Close);
+        }
+
+        /// <summary>A button inside offGO that hides it and shows onGO.</summary>
+        static void Swap(string name, GameObject onGO, GameObject offGO)
+        {
+            MinimizeWindow swap = Ui(name, offGO.transform).AddComponent<MinimizeWindow>();
+            swap.invNum = -1;
+            swap.onGO = onGO;
+            swap.offGO = offGO;
+            swap.gameObject.AddComponent<Button>().onClick.AddListener(swap.MinMaxWindow);
+        }
+
         static T[] Fill<T>(int n, Func<int, T> make)
         {
             T[] a = new T[n];
@@ -202,10 +222,7 @@ namespace Example
             tc.tutorials = Fill(10, i =>
             {
                 GameObject t = Ui("Tutorial" + i, tutorials, 0, 0, false);
-                CloseButton close = Ui("CloseTutorial" + i, t.transform).AddComponent<CloseButton>();
-                close.closethese = new[] { t };
-                close.invNum = -1;
-                close.gameObject.AddComponent<Button>().onClick.AddListener(close.Close);
+                Close("CloseTutorial" + i, t, -1, null);
                 return t;
             });
 
@@ -222,10 +239,7 @@ namespace Example
             gs.recipesLabel = Loc("RecipesLabel", gs.levelNote.transform);
             cave.caveUnlockDisplayLoc = Loc("CaveUnlockLabel", gs.levelNote.transform).GetComponent<UILocalization>();
             cave.slotUnlockDisplayLoc = Loc("SlotUnlockLabel", gs.levelNote.transform).GetComponent<UILocalization>();
-            CloseButton closeNote = Ui("CloseLevelNote", gs.levelNote.transform).AddComponent<CloseButton>();
-            closeNote.closethese = new[] { gs.levelNote };
-            closeNote.invNum = -1;
-            closeNote.gameObject.AddComponent<Button>().onClick.AddListener(closeNote.Close);
+            Close("CloseLevelNote", gs.levelNote, -1, null);
             gs.dragonYayGO = Ui("DragonYay", canvas, 960, 540, false);
 
             // Windows: 0 inventory, 1 quests, 2 caves, 3-4 crafting, 5-6 equipment, 7 options.
@@ -241,14 +255,7 @@ namespace Example
             wc.windows = windows;
             string[] closeNames = { "CloseInventory", "CloseQuests", "CloseCaves", "CloseCraft0", "CloseCraft1", "CloseEquip0", "CloseEquip1", "CloseOptions" };
             int[] closeInv = { 1, -1, 0, -1, -1, 3, 3, -1 };
-            for (int i = 0; i < windows.Length; i++)
-            {
-                CloseButton close = Ui(closeNames[i], windows[i].transform).AddComponent<CloseButton>();
-                close.closethese = new[] { windows[i] };
-                close.invNum = closeInv[i];
-                close.sc = sc;
-                close.gameObject.AddComponent<Button>().onClick.AddListener(close.Close);
-            }
+            for (int i = 0; i < windows.Length; i++) Close(closeNames[i], windows[i], closeInv[i], sc);
             save.landingPageGO = landing;
             save.optionsMenuGO = windows[7];
             save.introVideoGO = intro;
@@ -327,12 +334,12 @@ namespace Example
 
             // Equipment: character 0 is the miner, character 1 the crafter; three slots each.
             Item.ItemType[] kinds = { Item.ItemType.WEAPON, Item.ItemType.ARMOR, Item.ItemType.ACCESSORY };
-            EquipmentStatsDisplay[] statDisplays = new EquipmentStatsDisplay[2];
+            string[] slotNames = { "Weapon", "Armor", "Accessory" };
             for (int c = 0; c < 2; c++)
             {
                 for (int k = 0; k < 3; k++)
                 {
-                    DropZone slot = zone(kinds[k].ToString().Substring(0, 1) + kinds[k].ToString().Substring(1).ToLower() + c, windows[5 + c].transform, 3, 100 + c * 20 + k);
+                    DropZone slot = zone(slotNames[k] + c, windows[5 + c].transform, 3, 100 + c * 20 + k);
                     slot.itemType = kinds[k];
                     im.invParentsEquipment[c * 20 + k] = slot.transform;
                 }
@@ -536,16 +543,8 @@ namespace Example
             qc.currentProgress = new int[110];
             GameObject questFull = Ui("QuestFull", windows[1].transform);
             GameObject questMini = Ui("QuestMini", windows[1].transform, 0, 0, false);
-            MinimizeWindow min = Ui("MinimizeQuests", questFull.transform).AddComponent<MinimizeWindow>();
-            min.invNum = -1;
-            min.onGO = questMini;
-            min.offGO = questFull;
-            min.gameObject.AddComponent<Button>().onClick.AddListener(min.MinMaxWindow);
-            MinimizeWindow max = Ui("MaximizeQuests", questMini.transform).AddComponent<MinimizeWindow>();
-            max.invNum = -1;
-            max.onGO = questFull;
-            max.offGO = questMini;
-            max.gameObject.AddComponent<Button>().onClick.AddListener(max.MinMaxWindow);
+            Swap("MinimizeQuests", questMini, questFull);
+            Swap("MaximizeQuests", questFull, questMini);
             qc.displayParent = Ui("QuestList", questFull.transform).transform;
             GameObject reward = Ui("RewardItem", prefabs);
             reward.AddComponent<RewardItem>().itemImage = Img("RewardImage", reward.transform);
