@@ -17,6 +17,10 @@ public class WalkToRandomNode : MonoBehaviour
     public bool leaving;
 
     void Start() {
+        WalkToTable();
+    }
+
+    void WalkToTable() {
         node = UnityEngine.Random.Range(0, npcSpawn.GetActiveTableNum() + 1);
         aiPath.destination = npcSpawn.sellNodes[node].position;
     }
@@ -29,8 +33,7 @@ public class WalkToRandomNode : MonoBehaviour
             else {
                 sc.SellRandom(node, this);
                 if (UnityEngine.Random.Range(0f, 1f) < purchaseNodeChance) {
-                    node = UnityEngine.Random.Range(0, npcSpawn.GetActiveTableNum() + 1);
-                    aiPath.destination = npcSpawn.sellNodes[node].position;
+                    WalkToTable();
                 }
                 else {
                     leaving = true;
