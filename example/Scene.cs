@@ -88,12 +88,20 @@ namespace Example
             return i;
         }
 
-        static Button Btn(string name, Transform parent, UnityAction onClick, string key = null, bool active = true)
+        static Button Btn(string name, Transform parent, UnityAction onClick, string key = null, bool active = true, float x = 0)
         {
-            Button b = Ui(name, parent, 0, 0, active).AddComponent<Button>();
+            Button b = Ui(name, parent, x, 0, active).AddComponent<Button>();
             b.onClick.AddListener(onClick);
             if (key != null) Loc(name + "Label", b.transform, key);
             return b;
+        }
+
+        /// <summary>Puts a UI object where a world object appears on screen.</summary>
+        T Over<T>(T ui, Transform world) where T : Component
+        {
+            Vector3 p = cam.WorldToScreenPoint(world.position);
+            ui.transform.position = new Vector3(p.x, p.y, 0);
+            return ui;
         }
 
         SpriteRenderer Sprite(string name, Transform parent, float x, float y, bool collider = false)
@@ -233,7 +241,7 @@ namespace Example
             gs.shopXPLabel = Label("XPLabel", hud, 400);
             gs.xpBar = Img("XPBar", hud);
             float[] speeds = { 1, 2, 3, 5 };
-            gs.gameSpeedButtons = Fill(4, i => Btn("Speed" + i, hud, () => gs.SetGameSpeed(speeds[i]), null, false).gameObject);
+            gs.gameSpeedButtons = Fill(4, i => Btn("Speed" + i, hud, () => gs.SetGameSpeed(speeds[i]), null, false, 800 + 60 * i).gameObject);
             qc.notification = Ui("QuestNotification", hud, 600, 0, false);
             gs.levelNote = Ui("LevelNote", canvas, 960, 700, false);
             gs.recipesLabel = Loc("RecipesLabel", gs.levelNote.transform);
@@ -299,7 +307,7 @@ namespace Example
             im.storageLocks = Fill(30, i => Ui("StorageLock" + i, storageLocks));
             Transform slotBGs = Ui("SlotBGs", inv).transform;
             im.slotBGUnlocks = Fill(5, i => Ui("SlotBG" + i, slotBGs, 0, 0, false));
-            DropZone[] tableZones = Fill(2, i => zone("Table" + i, canvas, 2, 5 + 5 * i));
+            DropZone[] tableZones = Fill(2, i => Over(zone("Table" + i, canvas, 2, 5 + 5 * i), tables[i].transform));
             foreach (DropZone t in tableZones) t.salesTable = true;
 
             im.itemPrefab = tile;
@@ -511,10 +519,10 @@ namespace Example
             craftC.aliveStations = alive;
             craftC.unlockedStation = new[] { true, false };
             craftC.unlockCosts = new[] { 0, 40 };
-            craftC.unlockButtons = Fill(2, i => Btn("Unlock" + i, canvas, () => craftC.UnlockStation(i), "unlock").gameObject);
+            craftC.unlockButtons = Fill(2, i => Over(Btn("Unlock" + i, canvas, () => craftC.UnlockStation(i), "unlock"), alive[i].transform).gameObject);
             craftC.costLabels = Fill(2, i => Label("UnlockCost" + i, craftC.unlockButtons[i].transform));
-            craftC.craftingButtons = Fill(2, i => Btn("OpenCraft" + i, canvas, () => wc.OpenWindow(3 + i, false, false)).gameObject);
-            craftC.equipmentButtons = Fill(2, i => Btn("OpenEquip" + i, canvas, () => wc.OpenWindow(5 + i, false, false)).gameObject);
+            craftC.craftingButtons = Fill(2, i => Over(Btn("OpenCraft" + i, canvas, () => wc.OpenWindow(3 + i, false, false)), alive[i].transform).gameObject);
+            craftC.equipmentButtons = Fill(2, i => Over(Btn("OpenEquip" + i, canvas, () => wc.OpenWindow(5 + i, false, false)), smiths[i]).gameObject);
             int[][] recipes = { new[] { 10, 12, 13 }, new[] { 11, 14, 15 } };
             List<UIFollowObject> follows = new List<UIFollowObject>();
             for (int s = 0; s < 2; s++)
@@ -550,7 +558,7 @@ namespace Example
             reward.AddComponent<RewardItem>().itemImage = Img("RewardImage", reward.transform);
             foreach (Quest q in qc.quests)
             {
-                GameObject d = Ui("Quest" + q.id, qc.displayParent, 0, 0, false);
+                GameObject d = Ui("Quest" + q.id, qc.displayParent);
                 QuestDisplay qd = d.AddComponent<QuestDisplay>();
                 qd.qc = qc;
                 qd.id = q.id;

@@ -104,6 +104,8 @@ namespace Tests
         {
             Play();
             Transform cam = S.cam.transform;
+            Run("click OpenCraft0", "click CloseCraft0", "wait 5");
+            Assert.Equal(new Vector3(0, 0, -10), cam.position);
             Run("mouse 1919 540", "wait 1");
             Assert.InRange(cam.position.x, 2.5f, 3.5f);
             Run("wait 5");
@@ -345,7 +347,9 @@ namespace Tests
         public void Job13_Quests()
         {
             Play();
-            Run("key Q", "wait 0.2");
+            Run("wait 0.2");
+            Restart();
+            Run("click Continue", "key Q", "wait 0.2");
             Assert.True(On("QuestNotification"));
             Assert.True(On("Claim0"));
             Assert.Equal("+10", Text("Quest0Gold"));
