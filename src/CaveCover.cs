@@ -434,6 +434,7 @@ public class CaveCover : MonoBehaviour
                         caveIDs[t+tt] = 0;
                     } else {
                         caveIDs[t] = GetBlockType();
+                        mcl = 1;
                         break;
                     }
                 }

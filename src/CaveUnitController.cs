@@ -128,7 +128,7 @@ public class CaveUnitController : MonoBehaviour {
     public EnemyUnit GetEnemy(int position) {
         EnemyUnit enemy = null;
 
-        if (unitParent.childCount > 1 && unitParent.GetChild(position)) {
+        if (unitParent.childCount > position && unitParent.GetChild(position)) {
             enemy = unitParent.GetChild(position).GetComponent<EnemyUnit>();
         }
         

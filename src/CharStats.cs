@@ -89,6 +89,7 @@ public class CharStats : MonoBehaviour
 
 
         ZeroOutItemStats();
+        int equippedChars = 0;
         // Equipment slots are laid out as one block of 20 per character: slot i of character j is
         // at j * 20 + i. This stays hard-coded at 20 even though itemsPerInventory can differ.
         for (int j = 0; j < baseStrength.Length; j++)
@@ -123,11 +124,12 @@ public class CharStats : MonoBehaviour
 
             if (itemCounts[j] > 0)
             {
-                // Adds one unit of progress per character with any equipment on every refresh, so
-                // this quest progress keeps rising while items stay equipped.
-                im.qc.AddQuestProgress(2, 1);
+                // One unit of progress per character with any equipment, set afresh on every
+                // refresh.
+                equippedChars++;
             }
         }
+        im.qc.SetQuestProgress(2, equippedChars);
 
         // Quest 8 tracks items worn by the first two characters; quest 71 tracks items across the
         // first eight. This expects at least eight entries in itemCounts.

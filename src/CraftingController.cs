@@ -217,7 +217,7 @@ public class CraftingController : MonoBehaviour
 
     public void CraftItem(int id, int slot)
     {
-        if (craftedItems[slot] != -1)
+        if (craftedItems[slot] == -1)
         {
             craftedItems[slot] = id;
         }

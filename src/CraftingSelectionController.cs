@@ -254,7 +254,7 @@ public class CraftingSelectionController : MonoBehaviour
                 claim1.SetActive(false);
                 claim2.SetActive(false);
             }
-            if (craftC.currentlyCraftingIds[stationID] != -1 && currentSelection)
+            if (craftC.currentlyCraftingIds[stationID] != -1)
             {
                 time = (float)craftC.craftingTimers[stationID];
                 // Fill is the elapsed fraction of the current craft time. Because the time is

@@ -27,7 +27,7 @@ public class DropZone : MonoBehaviour, IDropHandler, IPointerEnterHandler, IPoin
                 if(!d.itemDisplay.item.ingredient && (jack || d.saleSlotID == saleSlotID || saleSlotID == 0 || saleSlotID > 99) && (salesTable || itemType == d.itemType || itemType == Item.ItemType.INVENTORY)) {
                     if(im.HasSpace(invType+saleSlotID)) {
                         d.parentReturnTo = this.transform;
-                    } else if(!salesTable && !jack && d.parentReturnTo != this.transform) {
+                    } else if(!salesTable && !jack && saleSlotID > 99 && d.parentReturnTo != this.transform) {
                         d.parentReturnTo = this.transform;
                         d.transform.localScale = new Vector3(1f,1f,1f);
                         im.SwapEquipment(invType+saleSlotID);

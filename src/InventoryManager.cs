@@ -115,7 +115,7 @@ public class InventoryManager : MonoBehaviour
     /// </summary>
     public void SwapEquipment(int slotID)
     {
-        if (invParentsEquipment[slotID - 103].GetChild(0))
+        if (invParentsEquipment[slotID - 103].childCount > 0)
         {
             Transform oldEquip = invParentsEquipment[slotID - 103].GetChild(0);
             oldEquip.GetComponent<ItemDisplay>().ttType = 1;
@@ -986,7 +986,8 @@ public class InventoryManager : MonoBehaviour
         bool addedItem = false;
         if (HasSpace(typeTo))
         {
-            if(!CheckStacks(typeTo, iItem.id))
+            // A loaded item keeps its own tile; -1 merges nothing but still schedules the refresh.
+            if(!CheckStacks(loadIn ? -1 : typeTo, iItem.id))
             {
                 AddItemHelper(typeTo, iItem, loadIn);
             }

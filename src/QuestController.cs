@@ -127,17 +127,17 @@ public class QuestController : MonoBehaviour
                         questActive[q.id] = 1;
                         break;
                     case 1:
-                        displays[q.id].gameObject.SetActive(true);
+                        if (displays[q.id]) { displays[q.id].gameObject.SetActive(true); }
                         if (currentProgress[q.id] >= q.neededCount) {
                             questActive[q.id] = 2;
                         } 
                         break;
                     case 2:
-                        displays[q.id].claimButtonGO.SetActive(true);
+                        if (displays[q.id]) { displays[q.id].claimButtonGO.SetActive(true); }
                         ret = true;
                         break;
                     case 3:
-                        displays[q.id].gameObject.SetActive(false);
+                        if (displays[q.id]) { displays[q.id].gameObject.SetActive(false); }
                         break;
                 }
             }

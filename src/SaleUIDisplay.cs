@@ -80,16 +80,16 @@ public class SaleUIDisplay : MonoBehaviour
 
     public void PriceButtonAdjust(int p) {
         if (sc.currentSelection) {
-            // The buttons keep the price at least 1; non-numeric field text makes int.Parse throw
-            // before the price changes.
-            priceInput.text = "" + System.Math.Max(1,int.Parse(priceInput.text) + p);
+            // The buttons keep the price at least 1; non-numeric field text counts as 0.
+            int.TryParse(priceInput.text, out int typed);
+            priceInput.text = "" + System.Math.Max(1,typed + p);
         }
         ChangePrice();
     }
     public void ChangePrice() {
-        if (sc.currentSelection) {
-            // Typed prices are stored as entered, with no minimum.
-            sc.currentSelection.iItem.salePrice = int.Parse(priceInput.text);
+        // Typed prices are stored as entered, with no minimum; non-numeric text keeps the price.
+        if (sc.currentSelection && int.TryParse(priceInput.text, out int price)) {
+            sc.currentSelection.iItem.salePrice = price;
         }
     }
 }

@@ -54,16 +54,19 @@ public class SalesController : MonoBehaviour
         float purchaseChance = 0;
         InventoryItem[] items = GetItemsForSale(node);
         InventoryItem[] nonNull = new InventoryItem[5];
+        int[] slots = new int[5];
         int counter = 0;
         for (int i = 0; i < nonNull.Length; i ++) {
             nonNull[i] = items[i];
             if (nonNull[i] != null) {
+                slots[counter] = i;
                 counter += 1;
             }
         }
         // Nothing happens when the node holds no items.
         if (counter > 0) {
-            int rand = Random.Range(0,counter);
+            // rand is a child index of the table, picked among the occupied ones.
+            int rand = slots[Random.Range(0,counter)];
             int chosenSalePrice = nonNull[rand].salePrice;
             int chosenColor = nonNull[rand].color;
             int chosenBasePrice = itemMan.Get(nonNull[rand].id).salesPrice;

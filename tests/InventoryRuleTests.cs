@@ -74,6 +74,9 @@ namespace Tests
             Add(10, 1, 27);
             Assert.Equal(26, Children("Storage"));
             Assert.True(On("StorageLock26"));
+            Run("drag MinerInventory/0 Storage", "wait 0.6");
+            Assert.Equal(26, Children("Storage"));
+            Assert.Equal(10, Children("MinerInventory"));
             Run("set GoldStats GoldStats.shopLevel 1");
             Add(10, 1, 2);
             Assert.Equal(27, Children("Storage"));

@@ -46,10 +46,14 @@ namespace Tests
             Run("wait 61");
             Assert.True(File.Exists(file));
             Assert.Equal(77, (int)JObject.Parse(File.ReadAllText(file))["gs0"]);
+            Add(15, 1, 5);
+            Add(15, 0, 3);
+            Run("drag MinerInventory/0 Storage", "wait 0.6");
             NoErrors();
             Restart();
             Assert.Equal(77, S.gs.gold);
             Assert.Equal(10, Tile("Storage/0").iItem.id);
+            Assert.Equal(new[] { 5, 3 }, new[] { Tile("Storage/1").iItem.stacks, Tile("Storage/2").iItem.stacks });
             Assert.Equal(15, Tile("Table1/0").iItem.id);
             NoErrors();
         }
@@ -200,6 +204,10 @@ namespace Tests
             Assert.Equal("1", C<TMPro.TMP_InputField>("PriceInput").text);
             Run("press PricePlus 0.5");
             Assert.InRange(Tile("Table0/0").iItem.salePrice, 4, 6);
+            Add(10);
+            Run("drag Storage/0 Table0");
+            game.Find("Table0/0").GetComponent<Dragable>().OnBeginDrag(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            S.sales.SellRandom(0, game.Find("NPCSpawner").GetComponentInChildren<WalkToRandomNode>());
             NoErrors();
         }
 
@@ -340,6 +348,8 @@ namespace Tests
             Assert.Equal(0, S.cave.victoryCounts[2]);
             Run("click BackFromDefeat");
             Assert.True(On("CaveSelect"));
+            Run("set CaveCover CaveCover.maxCaveLength 1", "set Miner MinerController.baseHealth 1000", "click GoMining0");
+            Assert.True(WaitUntil(() => On("VictoryScreen"), 30));
             NoErrors();
         }
 

@@ -33,9 +33,10 @@ namespace Tests
             Assert.Equal(1, S.qc.questActive[2]);
             Assert.Equal(1, S.qc.questActive[3]);
             Assert.Equal(0, S.qc.questActive[4]);
-            Run("click OpenEquip0", "wait 0.1");
-            Assert.Equal(1, S.qc.currentProgress[2]);
-            Assert.Equal("1/1", Text("Quest2Progress"));
+            S.qc.GetQuest(2).neededCount = 3;
+            Run("click OpenEquip0", "wait 0.5");
+            Assert.Equal(2, S.qc.currentProgress[2]);
+            Assert.Equal("2/3", Text("Quest2Progress"));
             NoErrors();
         }
 
