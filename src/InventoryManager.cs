@@ -358,6 +358,7 @@ public class InventoryManager : MonoBehaviour
             }
         }
 
+        StartCoroutine(RefreshInventory());
         DisplayLocks();
     }
 
@@ -986,8 +987,8 @@ public class InventoryManager : MonoBehaviour
         bool addedItem = false;
         if (HasSpace(typeTo))
         {
-            // A loaded item keeps its own tile; -1 merges nothing but still schedules the refresh.
-            if(!CheckStacks(loadIn ? -1 : typeTo, iItem.id))
+            // A loaded item keeps its own tile and stack count.
+            if(loadIn || !CheckStacks(typeTo, iItem.id))
             {
                 AddItemHelper(typeTo, iItem, loadIn);
             }

@@ -3,6 +3,7 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using Steamworks;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Tests
@@ -206,7 +207,7 @@ namespace Tests
             Assert.InRange(Tile("Table0/0").iItem.salePrice, 4, 6);
             Add(10);
             Run("drag Storage/0 Table0");
-            game.Find("Table0/0").GetComponent<Dragable>().OnBeginDrag(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            game.Find("Table0/0").GetComponent<Dragable>().OnBeginDrag(new PointerEventData(EventSystem.current));
             S.sales.SellRandom(0, game.Find("NPCSpawner").GetComponentInChildren<WalkToRandomNode>());
             NoErrors();
         }
