@@ -107,7 +107,7 @@ public class AutoSaveGame : MonoBehaviour
     public void LoadFromLocalData()
     {
 
-        bool makeNew = true;
+        bool loadedGame = true;
 
         //--Tutorials--
         if (ES3.KeyExists("firstTime"))
@@ -174,14 +174,14 @@ public class AutoSaveGame : MonoBehaviour
 
 
         //-- Inventory Manager --
-        InventoryItem[] newInventory = new InventoryItem[100];
+        InventoryItem[] newMinerItems = new InventoryItem[100];
         InventoryItem[] newStorage = new InventoryItem[200];
-        InventoryItem[] newEquipment = new InventoryItem[200];
-        InventoryItem[] newSaleItems = new InventoryItem[300];
+        InventoryItem[] newSaleItems = new InventoryItem[200];
+        InventoryItem[] newEquipment = new InventoryItem[300];
 
         if (ES3.KeyExists("invM0"))
         {
-            newInventory = ES3.Load<InventoryItem[]>("invM0");
+            newMinerItems = ES3.Load<InventoryItem[]>("invM0");
         }
 
         if (ES3.KeyExists("invM1"))
@@ -191,12 +191,12 @@ public class AutoSaveGame : MonoBehaviour
 
         if (ES3.KeyExists("invM2"))
         {
-            newEquipment = ES3.Load<InventoryItem[]>("invM2");
+            newSaleItems = ES3.Load<InventoryItem[]>("invM2");
         }
 
         if (ES3.KeyExists("invM3"))
         {
-            newSaleItems = ES3.Load<InventoryItem[]>("invM3");
+            newEquipment = ES3.Load<InventoryItem[]>("invM3");
         }
 
 
@@ -204,7 +204,7 @@ public class AutoSaveGame : MonoBehaviour
         // slots, and any level from 20 up gives 46.
         invM.maxStorageSize = 26 + Math.Min(20, gs.shopLevel);
         // maxstorage size goes up a bit for early levels, after lvl 20 stays constant
-        invM.LoadGame(makeNew, newStorage, newInventory, newEquipment, newSaleItems);
+        invM.LoadGame(loadedGame, newStorage, newMinerItems, newSaleItems, newEquipment);
 
         //-- Crafting Controller --
         if (ES3.KeyExists("craftC0"))
