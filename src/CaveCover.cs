@@ -156,11 +156,11 @@ public class CaveCover : MonoBehaviour
 
             // Sums wins across every slot, so the achievement fires once total wins reach 50
             // regardless of which caves were cleared.
-            int lootCt = 0;
+            int totalVictories = 0;
             for(int t=0;t<victoryCounts.Length;t++) {
-                lootCt+=victoryCounts[t];
+                totalVictories+=victoryCounts[t];
             }
-            if(lootCt>=50) {
+            if(totalVictories>=50) {
                 im.qc.sa.UnlockSteamAchievement("NEW_ACHIEVEMENT_2_7");
             }
         }
@@ -426,21 +426,21 @@ public class CaveCover : MonoBehaviour
         // randomized. A 0 marks an open tile, any other value a block to mine.
         for(int t=1;t<caveIDs.Length-1;t++) {
             if(UnityEngine.Random.Range(0f,1f) < miniCaveChance) {
-                int mcl = GetMiniCaveLength();
-                for(int tt=0;tt<mcl;tt++) {
+                int miniCaveLength = GetMiniCaveLength();
+                for(int tt=0;tt<miniCaveLength;tt++) {
                     // A mini cave that would reach the last tile is dropped and the tile becomes a
                     // block instead, so open runs never touch the end.
-                    if(t+mcl<caveIDs.Length-1) {
+                    if(t+miniCaveLength<caveIDs.Length-1) {
                         caveIDs[t+tt] = 0;
                     } else {
                         caveIDs[t] = GetBlockType();
-                        mcl = 1;
+                        miniCaveLength = 1;
                         break;
                     }
                 }
                 // Skips past the tiles the mini cave covered; with the loop's own increment the
-                // next index checked is t + mcl.
-                t+=mcl-1;
+                // next index checked is t + miniCaveLength.
+                t+=miniCaveLength-1;
             } else {
                 caveIDs[t] = GetBlockType();
             }
@@ -583,14 +583,14 @@ public class CaveCover : MonoBehaviour
         StartCoroutine(DelayedText(slotUnlockDisplayLoc, 0.05f, "empty", 1));
     }
 
-    public IEnumerator DelayedText(Localization.UILocalization loc, float delay, String t, int i) {
+    public IEnumerator DelayedText(Localization.UILocalization loc, float delay, String key, int i) {
         yield return new WaitForSeconds(delay);
-        loc.CustomSetText(delay, t, i);
+        loc.CustomSetText(delay, key, i);
     }
 
-    public IEnumerator DelayedText(Localization.UILocalization loc, float delay, String t, int i, int i2) {
+    public IEnumerator DelayedText(Localization.UILocalization loc, float delay, String key, int i, int i2) {
         yield return new WaitForSeconds(delay);
-        loc.CustomSetText(delay, t, i, i2);
+        loc.CustomSetText(delay, key, i, i2);
     }
 
     /// <summary>

@@ -119,10 +119,10 @@ public class CraftingRecipeDisplay : MonoBehaviour
         }
     }
 
-    public IEnumerator DelayedText(UILocalization loc, float delay, string t, int i)
+    public IEnumerator DelayedText(UILocalization loc, float delay, string key, int i)
     {
         yield return new WaitForSeconds(delay);
-        loc.CustomSetText(delay, t, i);
+        loc.CustomSetText(delay, key, i);
     }
     void Update()
     {
