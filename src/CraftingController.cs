@@ -155,9 +155,8 @@ public class CraftingController : MonoBehaviour
         }
     }
 
-    public bool HasIngredients(Item itm)
+    public bool HasIngredients(Item item)
     {
-        Item item = itm;
         bool hasItems = true;
         // Recipes have six ingredient slots, and -1 marks an unused slot. Gold cost is checked as
         // well.
@@ -175,20 +174,18 @@ public class CraftingController : MonoBehaviour
                 }
             }
         }
-        if(gs.gold < itm.goldCost)
+        if(gs.gold < item.goldCost)
         {
             hasItems = false;
         }
         return hasItems;
     }
 
-    public bool TakeIngredients(Item itm, int slot)
+    public bool TakeIngredients(Item item, int slot)
     {
-        if (HasIngredients(itm))
+        if (HasIngredients(item))
         {
-            Item item = itm;
-            bool hasItems = true;
-            bool sparetouch = true;
+            bool spareAvailable = true;
 
             for (int i = 0; i < 6; i++)
             {
@@ -197,10 +194,10 @@ public class CraftingController : MonoBehaviour
                     // At most one ingredient per craft can be saved, with chance itemBonuses[2].
                     // That ingredient then costs half its amount plus one, using integer division:
                     // 5 needed becomes 3, and 1 needed stays 1.
-                    if (sparetouch && UnityEngine.Random.Range(0f, 1f) < csc[slot].itemBonuses[2])
+                    if (spareAvailable && UnityEngine.Random.Range(0f, 1f) < csc[slot].itemBonuses[2])
                     {
                         im.RemoveIngregientFromStorage(item.craftingIngredients[i],item.craftingIngredientAmts[i] / 2 + 1);
-                        sparetouch = false;
+                        spareAvailable = false;
                     }
                     else
                     {
@@ -209,7 +206,7 @@ public class CraftingController : MonoBehaviour
                 }
             }
             gs.gold -= item.goldCost;
-            return hasItems;
+            return true;
         }
         return false;
 
