@@ -43,10 +43,10 @@ public class InventoryManager : MonoBehaviour
     {
         // Sales IDs run in steps of five from 5, so 5 gives -1, 10 gives table 0 and 15 gives
         // table 2. Table 0 is always highlighted as well.
-        int num = salesID / 5 - 1;
+        int tableNum = salesID / 5 - 1;
         for (int i = 0; i < tables.Length; i++)
         {
-            if (num == i || i == 0)
+            if (tableNum == i || i == 0)
             {
                 tables[i].color = tableColors[1];
             }
@@ -609,8 +609,6 @@ public class InventoryManager : MonoBehaviour
         if(tempRemove)
         {
             tempRemove = false;
-            InventoryItem item = new InventoryItem();
-            item.id = tempAddId;
             RemoveItem(tempInvNum, slot);
         }
     }
@@ -847,7 +845,6 @@ public class InventoryManager : MonoBehaviour
                 storageGOInv[newItem.transform.GetSiblingIndex()] = newItem;
                 break;
             case 7:
-                tempSalesID = typeTo - 2;
                 newItem.GetComponent<Dragable>().dragParent = dragParent;
                 newItem.GetComponent<ItemDisplay>().ttType = 2;
                 newItem.GetComponent<ItemDisplay>().itemManager = itemMan;
@@ -862,7 +859,6 @@ public class InventoryManager : MonoBehaviour
                 salesGOInv[5 + newItem.transform.GetSiblingIndex()] = newItem;
                 break;
             case 12:
-                tempSalesID = typeTo - 2;
                 newItem.GetComponent<Dragable>().dragParent = dragParent;
                 newItem.GetComponent<ItemDisplay>().ttType = 2;
                 newItem.GetComponent<ItemDisplay>().itemManager = itemMan;
@@ -877,7 +873,6 @@ public class InventoryManager : MonoBehaviour
                 salesGOInv[tempSalesID + newItem.transform.GetSiblingIndex()] = newItem;
                 break;
             case 17:
-                tempSalesID = typeTo - 2;
                 newItem.GetComponent<Dragable>().dragParent = dragParent;
                 newItem.GetComponent<ItemDisplay>().ttType = 2;
                 newItem.GetComponent<ItemDisplay>().itemManager = itemMan;
@@ -890,7 +885,6 @@ public class InventoryManager : MonoBehaviour
                 salesGOInv[tempSalesID + newItem.transform.GetSiblingIndex()] = newItem;
                 break;
             case 22:
-                tempSalesID = typeTo - 2;
                 newItem.GetComponent<Dragable>().dragParent = dragParent;
                 newItem.GetComponent<ItemDisplay>().ttType = 2;
                 newItem.GetComponent<ItemDisplay>().itemManager = itemMan;
@@ -903,7 +897,6 @@ public class InventoryManager : MonoBehaviour
                 salesGOInv[tempSalesID + newItem.transform.GetSiblingIndex()] = newItem;
                 break;
             case 27:
-                tempSalesID = typeTo - 2;
                 newItem.GetComponent<Dragable>().dragParent = dragParent;
                 newItem.GetComponent<ItemDisplay>().ttType = 2;
                 newItem.GetComponent<ItemDisplay>().itemManager = itemMan;
@@ -916,7 +909,6 @@ public class InventoryManager : MonoBehaviour
                 salesGOInv[tempSalesID + newItem.transform.GetSiblingIndex()] = newItem;
                 break;
             case 32:
-                tempSalesID = typeTo - 2;
                 newItem.GetComponent<Dragable>().dragParent = dragParent;
                 newItem.GetComponent<ItemDisplay>().ttType = 2;
                 newItem.GetComponent<ItemDisplay>().itemManager = itemMan;
@@ -929,7 +921,6 @@ public class InventoryManager : MonoBehaviour
                 salesGOInv[tempSalesID + newItem.transform.GetSiblingIndex()] = newItem;
                 break;
             case 37:
-                tempSalesID = typeTo - 2;
                 newItem.GetComponent<Dragable>().dragParent = dragParent;
                 newItem.GetComponent<ItemDisplay>().ttType = 2;
                 newItem.GetComponent<ItemDisplay>().itemManager = itemMan;
@@ -942,7 +933,6 @@ public class InventoryManager : MonoBehaviour
                 salesGOInv[tempSalesID + newItem.transform.GetSiblingIndex()] = newItem;
                 break;
             case 42:
-                tempSalesID = typeTo - 2;
                 newItem.GetComponent<Dragable>().dragParent = dragParent;
                 newItem.GetComponent<ItemDisplay>().ttType = 2;
                 newItem.GetComponent<ItemDisplay>().itemManager = itemMan;
@@ -957,7 +947,6 @@ public class InventoryManager : MonoBehaviour
             default:
                 if (typeTo >= 103)
                 {
-                    tempSalesID = typeTo;
                     // extraMult and the modulo recombine to typeTo - 103. For example, 125 gives 2
                     // + 20 = 22.
                     int extraMult = (typeTo - 103) / 20;
