@@ -54,9 +54,8 @@ public class GoldStats : MonoBehaviour
     public float timeVar = 1f;
 
     public int AddGold(int g, bool tip) {
-        int deposit = g;
         gold += g;
-        return deposit;
+        return g;
     }
 
     public void AddXP(int itemLevel, int station) {
@@ -274,8 +273,7 @@ public class GoldStats : MonoBehaviour
     /// grows with the remainder in its band, full once gold passes the next share.
     /// </summary>
     public void ScaleGold() {
-        int numOfPiles = goldPiles.Length;
-        float amountPerPile = ((float)goldGoal)/numOfPiles;
+        float amountPerPile = ((float)goldGoal)/goldPiles.Length;
 
         float multiBy = 0f;
         for(int i = 0; i < goldPiles.Length; i++) {

@@ -53,25 +53,23 @@ public class SalesController : MonoBehaviour
         int emote = 0;
         float purchaseChance = 0;
         InventoryItem[] items = GetItemsForSale(node);
-        InventoryItem[] nonNull = new InventoryItem[5];
         int[] slots = new int[5];
-        int counter = 0;
-        for (int i = 0; i < nonNull.Length; i ++) {
-            nonNull[i] = items[i];
-            if (nonNull[i] != null) {
-                slots[counter] = i;
-                counter += 1;
+        int occupiedCount = 0;
+        for (int i = 0; i < items.Length; i ++) {
+            if (items[i] != null) {
+                slots[occupiedCount] = i;
+                occupiedCount += 1;
             }
         }
         // Nothing happens when the node holds no items.
-        if (counter > 0) {
-            // rand is a child index of the table, picked among the occupied ones.
-            int rand = slots[Random.Range(0,counter)];
-            int chosenSalePrice = nonNull[rand].salePrice;
-            int chosenColor = nonNull[rand].color;
-            int chosenBasePrice = itemMan.Get(nonNull[rand].id).salesPrice;
+        if (occupiedCount > 0) {
+            // chosenSlot is a child index of the table, picked among the occupied ones.
+            int chosenSlot = slots[Random.Range(0,occupiedCount)];
+            int chosenSalePrice = items[chosenSlot].salePrice;
+            int chosenColor = items[chosenSlot].color;
+            int chosenBasePrice = itemMan.Get(items[chosenSlot].id).salesPrice;
             // Items not marked for sale end the visit with no emote, sound or pop-up.
-            if (!nonNull[rand].forSale) {return null;}
+            if (!items[chosenSlot].forSale) {return null;}
             //GET EMOTE 
             
             //Increase chance of natural buys by bonus
@@ -93,7 +91,7 @@ public class SalesController : MonoBehaviour
                 if (sc.currentSelection) {
                     // A bought item that is selected gets deselected; with nothing selected the
                     // sale tooltip is cleared anyway.
-                    if (nonNull[rand] == sc.currentSelection.iItem) {
+                    if (items[chosenSlot] == sc.currentSelection.iItem) {
                         sc.Deselect(2);
                     }
 
@@ -105,20 +103,20 @@ public class SalesController : MonoBehaviour
                 // holds off sales for that long.
                 gs.itemsSold += 1;
                 
-                DoEmote(emote, node, rand);
+                DoEmote(emote, node, chosenSlot);
                 // The pop-up shows the emote sprite returned by the NPC's emote display.
-                nc.CreateSale(itemMan.Get(nonNull[rand].id).image,"+" + chosenSalePrice, Color.white, Color.white, 1f, 1f, npc.ed.SetEmote(emote));
-                SellItem(nonNull[rand].id, nonNull[rand].color, chosenSalePrice, node, rand, emote);
+                nc.CreateSale(itemMan.Get(items[chosenSlot].id).image,"+" + chosenSalePrice, Color.white, Color.white, 1f, 1f, npc.ed.SetEmote(emote));
+                SellItem(items[chosenSlot].id, items[chosenSlot].color, chosenSalePrice, node, chosenSlot, emote);
 
                 // A sprite is returned only when an item sold; otherwise null.
-                retSprite = itemMan.Get(nonNull[rand].id).image;
+                retSprite = itemMan.Get(items[chosenSlot].id).image;
                 }
             //ITEM DIDN'T GET SOLD
             else {
                 am.Play("didntSellItem");
-                DoEmote(emote, node, rand);
+                DoEmote(emote, node, chosenSlot);
                 // Empty text marks a refusal, which hides the coin icon.
-                nc.CreateSale(itemMan.Get(nonNull[rand].id).image, "", Color.white, Color.white, 1f, 1f, npc.ed.SetEmote(emote));
+                nc.CreateSale(itemMan.Get(items[chosenSlot].id).image, "", Color.white, Color.white, 1f, 1f, npc.ed.SetEmote(emote));
             }
         }
         return retSprite;
