@@ -39,11 +39,11 @@ public class CraftingSelectionController : MonoBehaviour
 
     public TextMeshProUGUI timeToCraftLabel;
     public TextMeshProUGUI goldCostLabel;
-    TimeSpan timeSpan;
+    TimeSpan craftTimeSpan;
 
     [Header("CRAFTING")]
     public Sprite blankImage;
-    TimeSpan timeSpan2;
+    TimeSpan timeLeftSpan;
     public Image progressBar;
     public Image progressBarHUD;
     public TextMeshProUGUI percentCompleteLabel;
@@ -175,9 +175,9 @@ public class CraftingSelectionController : MonoBehaviour
             goldCostLabel.color = Color.white;
         }
 
-        timeSpan = TimeSpan.FromSeconds(craftC.GetCraftingTime(item.itemID, stationID));
+        craftTimeSpan = TimeSpan.FromSeconds(craftC.GetCraftingTime(item.itemID, stationID));
         // Shown as minutes:seconds, for example 125 s displays as 2:05.
-        timeToCraftLabel.text = string.Format("{0:0}:{1:00}", (int)timeSpan.TotalMinutes, timeSpan.Seconds);
+        timeToCraftLabel.text = string.Format("{0:0}:{1:00}", (int)craftTimeSpan.TotalMinutes, craftTimeSpan.Seconds);
 
         if (item.specialText.Equals(""))
         {
@@ -266,8 +266,8 @@ public class CraftingSelectionController : MonoBehaviour
                 percentCompleteLabelHUD.text = string.Format("{0:0}%", fill * 100);
                 claim1.SetActive(false);
                 claim2.SetActive(false);
-                timeSpan2 = TimeSpan.FromSeconds(time);
-                timeLeftLabel.text = string.Format("{0:0}:{1:00}", (int)timeSpan2.TotalMinutes, timeSpan2.Seconds);
+                timeLeftSpan = TimeSpan.FromSeconds(time);
+                timeLeftLabel.text = string.Format("{0:0}:{1:00}", (int)timeLeftSpan.TotalMinutes, timeLeftSpan.Seconds);
 
                 craftingLabelGO.SetActive(true);
                 craftingLabelGO2.SetActive(true);

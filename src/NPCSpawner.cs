@@ -34,13 +34,13 @@ public class NPCSpawner : MonoBehaviour
     /// Returns the highest index of an active station, or 0 when none is active.
     /// </summary>
     public int GetActiveTableNum() {
-        int num = 0;
+        int tableNum = 0;
         for (int i = 0; i < stations.Length; i ++) {
             if (stations[i].gameObject.activeSelf) {
-                num = i;
+                tableNum = i;
             }
         }
-        return num;
+        return tableNum;
     }
 
     public void CreateNPC() {

@@ -127,24 +127,24 @@ public class NotificationController : MonoBehaviour
 
     IEnumerator CreateSaleHelper(int l, Sprite image, string text, Color colorText, Color imageColor, float imageScalex, float imageScaley, Sprite mood) {
         yield return new WaitForSeconds(0.1f);
-        GameObject lootPop;
-        lootPop = Instantiate(salePrefab, new Vector3(0,0,0), Quaternion.identity);
-        lootPop.transform.SetParent(saleParent);
-        lootPop.transform.localPosition = new Vector3(0,0,0);
-        lootPop.transform.localScale = new Vector3(1f,1f,1f);
+        GameObject salePop;
+        salePop = Instantiate(salePrefab, new Vector3(0,0,0), Quaternion.identity);
+        salePop.transform.SetParent(saleParent);
+        salePop.transform.localPosition = new Vector3(0,0,0);
+        salePop.transform.localScale = new Vector3(1f,1f,1f);
 
         // Passing mood0 hides the mood icon by scaling it to zero.
-        if (mood == mood0) {lootPop.GetComponent<FloatingDamage>().mood.GetComponent<RectTransform>().localScale = new Vector3(0,0,0);}
+        if (mood == mood0) {salePop.GetComponent<FloatingDamage>().mood.GetComponent<RectTransform>().localScale = new Vector3(0,0,0);}
 
-        lootPop.GetComponent<FloatingDamage>().image.GetComponent<RectTransform>().localScale = new Vector3(imageScalex, imageScaley, 1f);
-        lootPop.GetComponent<FloatingDamage>().image.GetComponent<Image>().sprite = image;
-        lootPop.GetComponent<FloatingDamage>().mood.GetComponent<Image>().sprite = mood;
-        lootPop.GetComponent<FloatingDamage>().image.GetComponent<Image>().color = imageColor;
+        salePop.GetComponent<FloatingDamage>().image.GetComponent<RectTransform>().localScale = new Vector3(imageScalex, imageScaley, 1f);
+        salePop.GetComponent<FloatingDamage>().image.GetComponent<Image>().sprite = image;
+        salePop.GetComponent<FloatingDamage>().mood.GetComponent<Image>().sprite = mood;
+        salePop.GetComponent<FloatingDamage>().image.GetComponent<Image>().color = imageColor;
         // Empty text means no sale, so the coin icon is hidden.
         if (text.Equals("")) {
-            lootPop.GetComponent<FloatingDamage>().coins.SetActive(false);
+            salePop.GetComponent<FloatingDamage>().coins.SetActive(false);
         }
-        lootPop.GetComponent<FloatingDamage>().text.GetComponent<TextMeshProUGUI>().text = text;
-        lootPop.GetComponent<FloatingDamage>().text.GetComponent<TextMeshProUGUI>().color = colorText;
+        salePop.GetComponent<FloatingDamage>().text.GetComponent<TextMeshProUGUI>().text = text;
+        salePop.GetComponent<FloatingDamage>().text.GetComponent<TextMeshProUGUI>().color = colorText;
     }
 }
